@@ -1,0 +1,4 @@
+public enum ObjectType
+{
+    BOOK, CLOTHING, MISC, PAPER, SENTIMENTAL
+}
