@@ -13,6 +13,6 @@ public class AssignToGrid : MonoBehaviour
         }
         // Stacks into the given cell at Start, after containers have snapped in their own Awake;
         // cell is truncated to ints, so (2.7, 1.2) becomes cell (2, 1).
-        RoomGrid.GetCell((int)cell.x, (int)cell.y).StackObject(GetComponent<RoomObject>());
+        RoomGrid.GetCell((int)cell.x, (int)cell.y).StackObject(thisObject);
     }
 }

@@ -56,7 +56,7 @@ public class GameManager: MonoBehaviour
     public List<RoomObject> allObjects;
     [SerializeField] UIController uiController;
 
-    public int CurrentJoy { get; set; } = 0;
+    public int CurrentJoy { get => _currentJoy; set => _currentJoy = value; }
     int _currentJoy = 0;
     int baseJoy;
     GameState currentState;

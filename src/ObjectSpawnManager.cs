@@ -65,8 +65,9 @@ public class ObjectSpawnManager : MonoBehaviour
             RoomGrid.GetRandomUnoccupiedCell().StackObject(curatedObj);
             GiveItSomeJoy(curatedObj);
             GameManager.instance.allObjects.Add(curatedObj);
-            JoySpace joySpace = Instantiate(joyPlacePrefab);
-            RoomGrid.GetRandomUnoccupiedCell().AddContainer(joySpace);
+            GridCell home = RoomGrid.GetRandomUnoccupiedCell();
+            JoySpace joySpace = Instantiate(joyPlacePrefab, RoomGrid.CellCenter(home), Quaternion.identity);
+            home.AddContainer(joySpace);
             joySpace.SetType(curatedObj.type);
         }
 

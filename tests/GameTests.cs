@@ -274,6 +274,37 @@ public class GameTests
         }
     }
 
+    [Fact]
+    public void TheScoreStartsFromZeroWhenTheManagerIsTurnedOnAgain()
+    {
+        StartGame();
+        scene.gameManager.gameObject.SetActive(false);
+        scene.gameManager.gameObject.SetActive(true);
+        Assert.Equal(0, scene.gameManager.CurrentJoy);
+    }
+
+    [Fact]
+    public void EveryCellWhoseContainerIsAJoySpaceLiesUnderThatSpace()
+    {
+        StartGame();
+        for (int i = 0; i < 48; i++)
+        {
+            GridCell cell = RoomGrid.GetCell(i % 8, i / 8);
+            if (cell.container is JoySpace space) Assert.Same(cell, RoomGrid.GetOverlappingCell(space.transform.position));
+        }
+    }
+
+    [Fact]
+    public void AnAssignToGridPlacesTheObjectItNames()
+    {
+        RoomObject named = new GameObject("Named").AddComponent<RoomObject>();
+        AssignToGrid placer = new GameObject("Placer").AddComponent<AssignToGrid>();
+        placer.thisObject = named;
+        placer.cell = new Vector2(3, 2);
+        Run(1);
+        Assert.Same(named, RoomGrid.TryGetObjectAtPosition(RoomGrid.CellCenter(3, 2)));
+    }
+
     class FloatPairs : IEqualityComparer<(float, float)>
     {
         public bool Equals((float, float) a, (float, float) b) => System.Math.Abs(a.Item1 - b.Item1) < 1e-4 && System.Math.Abs(a.Item2 - b.Item2) < 1e-4;
