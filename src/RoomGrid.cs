@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -95,7 +96,7 @@ public class RoomGrid : MonoBehaviour
     /// </summary>
     public static GridCell GetRandomUnoccupiedCell()
     {
-        var free = new System.Collections.Generic.List<GridCell>();
+        var free = new List<GridCell>();
         foreach (GridCell cell in instance.cells)
         {
             if (cell.IsEmpty() && cell.container == null)

@@ -2,6 +2,7 @@
 // keeping the engine's rules for object life, messages and coroutines; Host runs the frames.
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 
 #pragma warning disable CS0660, CS0661, CS0067
@@ -36,7 +37,7 @@ namespace UnityEngine
 
     public sealed class GameObject : Object
     {
-        internal readonly System.Collections.Generic.List<Component> components = new System.Collections.Generic.List<Component>();
+        internal readonly List<Component> components = new List<Component>();
         public Transform transform { get; }
         public bool activeSelf { get; internal set; } = true;
         public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
@@ -100,7 +101,7 @@ namespace UnityEngine
     /// </summary>
     public class Transform : Component
     {
-        internal readonly System.Collections.Generic.List<Transform> children = new System.Collections.Generic.List<Transform>();
+        internal readonly List<Transform> children = new List<Transform>();
         internal Vector3 localPosition;
         public Transform parent { get; private set; }
         public Quaternion rotation = Quaternion.identity;
