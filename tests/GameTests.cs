@@ -42,9 +42,14 @@ public class GameTests
         Heard();
     }
 
+    static IEnumerable<GridCell> Cells()
+    {
+        return Enumerable.Range(0, 48).Select(i => RoomGrid.GetCell(i % 8, i / 8));
+    }
+
     static List<JoySpace> Spaces()
     {
-        return Enumerable.Range(0, 48).Select(i => RoomGrid.GetCell(i % 8, i / 8).container).OfType<JoySpace>().Distinct().ToList();
+        return Cells().Select(c => c.container).OfType<JoySpace>().Distinct().ToList();
     }
 
     // Puts the player just below the cell at that point, facing up into it.
@@ -287,9 +292,8 @@ public class GameTests
     public void EveryCellWhoseContainerIsAJoySpaceLiesUnderThatSpace()
     {
         StartGame();
-        for (int i = 0; i < 48; i++)
+        foreach (GridCell cell in Cells())
         {
-            GridCell cell = RoomGrid.GetCell(i % 8, i / 8);
             if (cell.container is JoySpace space) Assert.Same(cell, RoomGrid.GetOverlappingCell(space.transform.position));
         }
     }
