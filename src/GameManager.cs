@@ -45,6 +45,11 @@ public class GameManager: MonoBehaviour
         // scene.
         SceneManager.activeSceneChanged += Refresh;
     }
+
+    private void OnDestroy()
+    {
+        SceneManager.activeSceneChanged -= Refresh;
+    }
     #endregion
     void Start()
     {

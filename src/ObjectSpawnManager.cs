@@ -117,16 +117,18 @@ public class ObjectSpawnManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Half the time both players like it; otherwise only player 2 does, so player 1 never gets an
-    /// object to themself.
+    /// Half the time player 1 likes it, and then half the time player 2 does too; otherwise only
+    /// player 2 does.
     /// </summary>
     void GiveItSomeJoy(RoomObject obj)
     {
         if (Random.value > .5f)
         {
             obj.SetJoy(1, 1);
-            _ = Random.value;
-            obj.SetJoy(2, 1);
+            if (Random.value > .5f)
+            {
+                obj.SetJoy(2, 1);
+            }
         }
         else
         {

@@ -103,8 +103,8 @@ public class RoomObject : GridCellOccupant
             }
             hovering = hoverCheck;
         }
-        // Needs a cell under the object; outside the grid this lookup gives none.
-        var isJoyful = RoomGrid.GetOverlappingCell(transform.position).IsJoyfulSpotFor(this);
+        // Outside the grid there is no cell under the object, so no joyful spot either.
+        var isJoyful = hoverCheck != null && hoverCheck.IsJoyfulSpotFor(this);
         if (isJoyful && !joyPlacement)
         {
             if (joyParticles)

@@ -103,7 +103,8 @@ public class GameTests
         int joyless = all.Count(o => o.Joy_1 == 0 && o.Joy_2 == 0);
         Assert.InRange(joyless, 4, 5);
         Assert.Equal(8 + joyless, all.Count);
-        Assert.All(all.Take(8), o => Assert.True(o.Joy_2 > 0));
+        Assert.All(all.Take(8), o => Assert.True(o.Joy_1 > 0 || o.Joy_2 > 0));
+        Assert.Contains(all.Take(8), o => o.Joy_1 > 0 && o.Joy_2 == 0);
         List<JoySpace> spaces = Spaces();
         Assert.Equal(all.Take(3).Select(o => o.type).OrderBy(t => t), spaces.Select(s => s.desiredObject).OrderBy(t => t));
         Assert.All(spaces, s => Assert.True(RoomGrid.GetOverlappingCell(s.transform.position).IsEmpty()));
@@ -136,6 +137,11 @@ public class GameTests
         string heard = Heard();
         Assert.Contains("sound: putDownSound", heard);
         Assert.Contains("It seems the Joy is.", heard);
+
+        // Let go past the grid's edge, it lands in the edge cell.
+        Carry(vase, new Vector3(-1, 1.5f, 0));
+        Assert.Null(holder1.currentObject);
+        Assert.Same(RoomGrid.GetCell(0, 1), RoomGrid.GetOverlappingCell(vase.transform.position));
 
         // Liked by player 2 alone: only player 2's heart shows.
         RoomObject liked = scene.gameManager.allObjects.First(o => o.Joy_1 == 0 && o.Joy_2 > 0);
