@@ -9,9 +9,9 @@ public class ForceAspect : MonoBehaviour
     private void Start()
     {
         float targetaspect = 4.0f / 3.0f;
-        float windowaspect = (float)Screen.width / (float)Screen.height;
+        float windowaspect = (float)Screen.width / Screen.height;
         // Below 1 the window is narrower than 4:3; e.g. 1280x1024 gives 1.25 / 1.333 = 0.9375, an
-        // 18.75% tall view, so bars go at the top and bottom.
+        // 93.75% tall view, so bars go at the top and bottom.
         float scaleheight = windowaspect / targetaspect;
         Camera camera = GetComponent<Camera>();
         
