@@ -22,9 +22,9 @@ public abstract class Container : GridCellOccupant
     /// </summary>
     protected void SnapToGrid()
     {
-        GridCell currentGrid = RoomGrid.GetOverlappingCell(transform.position);
-        currentGrid.AddContainer(this);
-        transform.position = RoomGrid.CellCenter(currentGrid);
+        GridCell currentCell = RoomGrid.GetOverlappingCell(transform.position);
+        currentCell.AddContainer(this);
+        transform.position = RoomGrid.CellCenter(currentCell);
     }
 
     public virtual bool IsJoyfulSpotFor(RoomObject obj)
