@@ -88,7 +88,7 @@ public class GameManager: MonoBehaviour
     /// Looks up objects by name; the scene must contain Player1, Player2, and a Canvas with
     /// RestartScreen and UI children.
     /// </summary>
-    void Refresh (Scene scene, Scene scene2)
+    void Refresh (Scene previous, Scene next)
     {
         Debug.Log("refreshGameManager");
         allObjects.Clear();
