@@ -5,12 +5,12 @@ using UnityEngine;
 [RequireComponent(typeof(Collider2D))]
 public class RoomObject : GridCellOccupant
 {
+    protected Collider2D collider;
+    protected RoomObjectInfo info;
     /// <summary>
     /// Joy comes from the loaded info when present; otherwise the values set through SetJoy are
     /// used.
     /// </summary>
-    protected Collider2D collider;
-    protected RoomObjectInfo info;
     public float Joy_1
     {
         get
